@@ -1,0 +1,33 @@
+// Stand-in for Unity's web request: a real GET; WEB_HOST replaces the URL's scheme and host.
+namespace UnityEngine.Networking;
+
+public class DownloadHandler
+{
+    public string text = "";
+}
+
+public class UnityWebRequest
+{
+    public DownloadHandler downloadHandler = new DownloadHandler();
+    public bool isError;
+    private string url;
+
+    public static UnityWebRequest Get(string uri)
+    {
+        string host = Environment.GetEnvironmentVariable("WEB_HOST");
+        return new UnityWebRequest { url = host == null ? uri : host + new Uri(uri).PathAndQuery };
+    }
+
+    public object Send()
+    {
+        try
+        {
+            downloadHandler.text = new HttpClient().GetAsync(url).Result.Content.ReadAsStringAsync().Result;
+        }
+        catch (AggregateException)
+        {
+            isError = true;
+        }
+        return null;
+    }
+}
