@@ -112,6 +112,7 @@ namespace Marketing
                     retry = false;
                 }
             }
+            www.Dispose();
             if (!retry)
             {
                 Destroy(this.gameObject);

@@ -6,11 +6,12 @@ public class DownloadHandler
     public string text = "";
 }
 
-public class UnityWebRequest
+public class UnityWebRequest : IDisposable
 {
     public DownloadHandler downloadHandler = new DownloadHandler();
     public bool isError;
     private string url;
+    private HttpClient client = new HttpClient();
 
     public static UnityWebRequest Get(string uri)
     {
@@ -22,12 +23,17 @@ public class UnityWebRequest
     {
         try
         {
-            downloadHandler.text = new HttpClient().GetAsync(url).Result.Content.ReadAsStringAsync().Result;
+            downloadHandler.text = client.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
         }
         catch (AggregateException)
         {
             isError = true;
         }
         return null;
+    }
+
+    public void Dispose()
+    {
+        client.Dispose();
     }
 }
