@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -58,7 +57,7 @@ namespace Marketing
                 // Platforms other than Android and iOS always report campaign 1, overwriting the
                 // serialized value.
                 CID = 1;
-                StartCoroutine(SendData(UnityEngine.SystemInfo.deviceUniqueIdentifier));
+                StartCoroutine(SendData(SystemInfo.deviceUniqueIdentifier));
             }
         }
 
@@ -115,7 +114,7 @@ namespace Marketing
             www.Dispose();
             if (!retry)
             {
-                Destroy(this.gameObject);
+                Destroy(gameObject);
             }
         }
 
